@@ -43,41 +43,17 @@ namespace WuxiaPre
             }
             _button("Save", 220, 170, (s, e) => _store());
 
-            _place(new Label { Text = "Team" }, 370, 10, 150, 20);
-            _place(_team, 370, 30, 150, 250);
-            _place(_roles, 370, 290, 150, 20);
-            _roles.DropDownStyle = ComboBoxStyle.DropDownList;
-            _roles.Items.AddRange(GameData.AllRoles);
-            _button("Add", 370, 320, (s, e) =>
-            {
-                if (_save != null && _save.AddTeamMember(_roles.SelectedItem as RoleData) == null)
-                    MessageBox.Show("Refused: no role chosen, the team is full, or the role is already in the team.");
-                _showLists();
-            });
-            _button("Remove", 450, 320, (s, e) =>
-            {
-                if (_save != null && !_save.RemoveTeamMember(_team.SelectedItem as TeamMemberObject))
-                    MessageBox.Show("Refused: no member chosen, or a core member.");
-                _showLists();
-            });
+            _editColumn("Team", 370, _team, _roles, GameData.AllRoles);
+            _editButton("Add", 370, () => _save.AddTeamMember(_roles.SelectedItem as RoleData) != null,
+                "Refused: no role chosen, the team is full, or the role is already in the team.");
+            _editButton("Remove", 450, () => _save.RemoveTeamMember(_team.SelectedItem as TeamMemberObject),
+                "Refused: no member chosen, or a core member.");
 
-            _place(new Label { Text = "Backpack" }, 530, 10, 150, 20);
-            _place(_items, 530, 30, 150, 250);
-            _place(_allItems, 530, 290, 150, 20);
-            _allItems.DropDownStyle = ComboBoxStyle.DropDownList;
-            _allItems.Items.AddRange(GameData.AllItems);
-            _button("Add", 530, 320, (s, e) =>
-            {
-                if (_save != null && _save.AddItem(_allItems.SelectedItem as ItemData) == null)
-                    MessageBox.Show("Refused: no item chosen, or the item is already in the backpack.");
-                _showLists();
-            });
-            _button("Remove", 610, 320, (s, e) =>
-            {
-                if (_save != null && !_save.RemoveItem(_items.SelectedItem as ItemObject))
-                    MessageBox.Show("Refused: no item chosen.");
-                _showLists();
-            });
+            _editColumn("Backpack", 530, _items, _allItems, GameData.AllItems);
+            _editButton("Add", 530, () => _save.AddItem(_allItems.SelectedItem as ItemData) != null,
+                "Refused: no item chosen, or the item is already in the backpack.");
+            _editButton("Remove", 610, () => _save.RemoveItem(_items.SelectedItem as ItemObject),
+                "Refused: no item chosen.");
 
             _place(new Label { Text = "NPCs" }, 690, 10, 140, 20);
             _place(_npcs, 690, 30, 140, 340);
@@ -96,22 +72,42 @@ namespace WuxiaPre
             _place(b, x, y, 70, 25);
         }
 
+        // The team or backpack column: its list, and a combo of all that can be added to it.
+        private void _editColumn(string title, int x, ListBox list, ComboBox choices, object[] all)
+        {
+            _place(new Label { Text = title }, x, 10, 150, 20);
+            _place(list, x, 30, 150, 250);
+            _place(choices, x, 290, 150, 20);
+            choices.DropDownStyle = ComboBoxStyle.DropDownList;
+            choices.Items.AddRange(all);
+        }
+
+        // A team or backpack edit: shows the refusal when the edit returns false, then the new lists.
+        private void _editButton(string text, int x, Func<bool> edit, string refusal)
+        {
+            _button(text, x, 320, (s, e) =>
+            {
+                if (_save != null && !edit())
+                    MessageBox.Show(refusal);
+                _showLists();
+            });
+        }
+
         private void _openSlot()
         {
             _saveTitle = _slots.SelectedItem as SaveTitleObject;
             _save = _saveTitle == null ? null : GameSave.LoadSaveObject(_saveTitle);
             if (_saveTitle != null && _save == null)
                 MessageBox.Show("The save file of this slot can't be read.");
+            _npcs.Items.Clear();
             if (_save != null)
             {
                 _money.Value = _save.Money;
                 _attributePoints.Value = _save.AttributePoints;
                 _difficulty.Value = _save.Difficulty;
+                _npcs.Items.AddRange(_save.CurrentNPCs);
             }
             _showLists();
-            _npcs.Items.Clear();
-            if (_save != null)
-                _npcs.Items.AddRange(_save.CurrentNPCs);
         }
 
         private void _showLists()
