@@ -34,7 +34,7 @@ namespace WuxiaPre.Game
         private static Dictionary<string, List<string[]>> _cache = new Dictionary<string, List<string[]>>();
         /// <summary>
         /// Returns false only when the file is missing. Lines before the first "[Name]" header are
-        /// dropped because no section is open yet. Blank lines inside a section are kept as rows.
+        /// dropped because no section is open yet. Blank lines are skipped.
         /// </summary>
         public static bool LoadGameData()
         {
@@ -57,7 +57,7 @@ namespace WuxiaPre.Game
                         currentDataName = line.Substring(1, line.Length - 2);
                         strs.Clear();
                     }
-                    else
+                    else if (line.Length > 0)
                     {
                         strs.Add(line);
                     }

@@ -14,6 +14,7 @@ namespace WuxiaPre.Tests
         [Fact]
         public void ShippedFileFillsEveryTable()
         {
+            // The shipped file has blank lines between its sections, as hand-edited files do.
             Assert.True(GameData.LoadGameData());
             Assert.Contains(GameData.AllRoles, r => r.Id == GameConstants.CORE_TEAMMEMBERS[0]);
             Assert.NotEmpty(GameData.AllTalents);
