@@ -265,7 +265,7 @@ namespace WuxiaPre.Game
                 return _weaponTypes;
             }
         }
-        public static WeaponTypeData GetTWeaponTypeById(int id)
+        public static WeaponTypeData GetWeaponTypeById(int id)
         {
             WeaponTypeData data = AllWeaponTypes.Where(t => t.Id == id).FirstOrDefault();
             if (data == null)
