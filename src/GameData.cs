@@ -83,7 +83,7 @@ namespace WuxiaPre.Game
                 contents = new List<string[]>();
                 foreach (string line in data)
                 {
-                    string[] strs = line.Split(new char[] { (char)0x9 });
+                    string[] strs = line.Split(new char[] { '\t' });
                     contents.Add(strs);
                 }
                 _cache.Add(name, contents);

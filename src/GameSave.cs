@@ -112,7 +112,7 @@ namespace WuxiaPre.Game
             get { return _coreObject.Value<int>("m_iMoney"); }
             set
             {
-                _coreObject["m_iMoney"] = (int)value;
+                _coreObject["m_iMoney"] = value;
             }
         }
         public int AttributePoints
@@ -120,7 +120,7 @@ namespace WuxiaPre.Game
             get { return _coreObject.Value<int>("m_iAttributePoints"); }
             set
             {
-                _coreObject["m_iAttributePoints"] = (int)value;
+                _coreObject["m_iAttributePoints"] = value;
             }
         }
         public int Difficulty
@@ -128,7 +128,7 @@ namespace WuxiaPre.Game
             get { return _coreObject.Value<int>("m_iBattleDifficulty"); }
             set
             {
-                _coreObject["m_iBattleDifficulty"] = (int)value;
+                _coreObject["m_iBattleDifficulty"] = value;
             }
         }
 
