@@ -53,7 +53,7 @@ namespace WuxiaPre.Game
                         // A section ends where the next header starts, so the rows gathered so far
                         // are stored before the buffer is cleared.
                         if (currentDataName != null)
-                            _getData(currentDataName, strs.ToArray());
+                            _storeData(currentDataName, strs.ToArray());
                         currentDataName = line.Substring(1, line.Length - 2);
                         strs.Clear();
                     }
@@ -66,7 +66,7 @@ namespace WuxiaPre.Game
                 }
                 // The last section has no header after it, so its rows are stored here.
                 if (currentDataName != null)
-                    _getData(currentDataName, strs.ToArray());
+                    _storeData(currentDataName, strs.ToArray());
             }
 
             return true;
@@ -75,7 +75,7 @@ namespace WuxiaPre.Game
         /// If a section name repeats, the first block wins and later blocks with that name are
         /// ignored.
         /// </summary>
-        private static List<string[]> _getData(string name, string[] data)
+        private static List<string[]> _storeData(string name, string[] data)
         {
             List<string[]> contents;
             if (!_cache.TryGetValue(name, out contents))
